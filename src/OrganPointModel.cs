@@ -17,7 +17,7 @@ namespace dc3d {
             get { return pVal; }
             set {
                 // Setting the same value again skips the model reload.
-                if (pVal != value) {
+                if (pVal != value || model == null) {
                     pVal = value;
 
                     // Any value outside 1 to 6, including -1, loads the value_00 model.
@@ -51,7 +51,6 @@ namespace dc3d {
 
         public OrganPointModel(ContentManager cManager, int value)
             : base(cManager) {
-            // pVal starts at -1, so passing -1 here skips the setter and no model is loaded.
             Value = value;
         }
     }

@@ -4,7 +4,6 @@ using System.Data;
 using System.Windows.Forms;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Graphics.PackedVector;
 using Microsoft.Xna.Framework.Input;
 using System.Data.SqlClient;
 
@@ -32,8 +31,6 @@ namespace dc3d
                 // Seeds from the millisecond part of the clock, so the seed is always in the range
                 // 0 to 999.
                 random = new Random(DateTime.Now.Millisecond);
-                LoadPointList();
-                
                 // The plane starts and ends one thirtieth of the radius outside the model's
                 // bounding sphere, so it begins and finishes clear of every point. With radius 30,
                 // that is 31 above and below the center.
@@ -66,11 +63,13 @@ namespace dc3d
                         }
                     }
                 }
+
+                // Loaded last, so a database error leaves the timer and the plane ready.
+                LoadPointList();
             }
             catch (Exception e)
             {
-                // Any failure in setup is shown to the user and swallowed, which can leave
-                // scanTimer or scanPlane unset.
+                // Any failure in setup is shown to the user and swallowed.
                 MessageBox.Show(e.Message);
             }
         }
