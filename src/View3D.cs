@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using Color = Microsoft.Xna.Framework.Color;
 
 namespace dc3d {
     [DesignerCategory("code")]
@@ -18,7 +16,7 @@ namespace dc3d {
 
         Cursor3D cursor;
         SpriteBatch spriteBatch;
-        Point lastMouse;
+        System.Drawing.Point lastMouse;
 
         // Declared by XNA's IGraphicsDeviceService; this device is never reset or disposed.
         public event EventHandler<EventArgs> DeviceCreated, DeviceDisposing, DeviceReset, DeviceResetting;
