@@ -91,10 +91,10 @@ namespace dc3d {
         }
         #endregion
 
-        public void Rotate(float xDX, float yDX, float zDX) {
-            cameraRotation += xDX;
-            cameraArc += yDX;
-            cameraDistance += zDX;
+        public void Rotate(float rotationDelta, float arcDelta, float distanceDelta) {
+            cameraRotation += rotationDelta;
+            cameraArc += arcDelta;
+            cameraDistance += distanceDelta;
 
             // The arc and rotation are in degrees. The arc is clamped to straight up or straight
             // down.
@@ -103,8 +103,8 @@ namespace dc3d {
 
             // The eye sits on the negative Z axis at the given distance, looking at the target.
             // The Y and X rotations are applied before the look-at transform.
-            Matrix m1 = Matrix.CreateLookAt(new Vector3(0, 0, -cameraDistance), cameraTarget, Vector3.Up);
-            viewMatrix = Matrix.CreateRotationY(MathHelper.ToRadians(cameraRotation)) * Matrix.CreateRotationX(MathHelper.ToRadians(cameraArc)) * m1;
+            Matrix lookAt = Matrix.CreateLookAt(new Vector3(0, 0, -cameraDistance), cameraTarget, Vector3.Up);
+            viewMatrix = Matrix.CreateRotationY(MathHelper.ToRadians(cameraRotation)) * Matrix.CreateRotationX(MathHelper.ToRadians(cameraArc)) * lookAt;
         }
     }
 }
